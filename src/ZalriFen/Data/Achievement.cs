@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace ZalriFen.Data
+{
+    public class Achievement : ScriptableObject
+    {
+    }
+}
