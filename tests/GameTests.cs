@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -82,6 +83,7 @@ public class GameTests : IDisposable {
     Do("wait 6.2", "tap Menu Button", "tap Name Text", "wait 0.05");
     Assert.Equal(UIManager.ScreenState.PROFILE_CARD_SCREEN, UIManager.Instance.CurrentScreenState);
     Assert.Equal(new[] { "Play", "Menu" }, Scenes());
+    Assert.Equal(new[] { "Profile Card Canvas" }, Shown(Canvases));
 
     Do("tap Menu Button", "tap Home Button", "wait 0.05");
     Assert.Equal(new[] { "Start Canvas" }, Shown(Canvases));
@@ -229,5 +231,23 @@ public class GameTests : IDisposable {
     Program.Start();
     Assert.True(GameManager.Instance);
     Assert.NotSame(first, GameManager.Instance);
+  }
+
+  [Fact]
+  public void ASavedConfigComesBackWithTheSameValues() {
+    var file = Path.Combine(Application.persistentDataPath, "applicationConfig");
+    File.Delete(file);
+    Assert.Null(SaveLoadManager.LoadApplicationConfig());
+
+    var config = new ApplicationConfig();
+    var fields = typeof(ApplicationConfig).GetFields(BindingFlags.Instance | BindingFlags.NonPublic);
+    fields.Single(f => f.Name == "currentUserUuid").SetValue(config, "a1b2");
+    fields.Single(f => f.Name == "enableSFX").SetValue(config, false);
+    fields.Single(f => f.Name == "levelMusic").SetValue(config, 2.5f);
+    SaveLoadManager.SaveApplicationConfig(config);
+    var loaded = SaveLoadManager.LoadApplicationConfig();
+    File.Delete(file);
+
+    Assert.All(fields, f => Assert.Equal(f.GetValue(config), f.GetValue(loaded)));
   }
 }

@@ -129,7 +129,7 @@ public class MenuController : MonoBehaviour {
 
   public void GoToProfileSelectScreen() {
     Messenger.Broadcast("MENU_HIDE");
-    Messenger<UIManager.ScreenState>.Broadcast("GOTO_SCREEN", UIManager.ScreenState.PROFILE_FORM_SCREEN);
+    Messenger<UIManager.ScreenState>.Broadcast("GOTO_SCREEN", UIManager.ScreenState.PROFILE_SELECT_SCREEN);
     SceneManager.LoadScene("Play");
   }
 

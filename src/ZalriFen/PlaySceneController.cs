@@ -67,10 +67,10 @@ public class PlaySceneController: MonoBehaviour {
 						profileSelectCanvas.SetActive(true);
 						break;
 					case UIManager.ScreenState.PROFILE_FORM_SCREEN:
-						profileCardCanvas.SetActive(true);
+						profileFormCanvas.SetActive(true);
 						break;
 					case UIManager.ScreenState.PROFILE_CARD_SCREEN:
-						profileFormCanvas.SetActive(true);
+						profileCardCanvas.SetActive(true);
 						break;
 					case UIManager.ScreenState.SETTINGS_SCREEN:
 						settingCanvas.SetActive(true);

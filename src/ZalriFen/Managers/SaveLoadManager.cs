@@ -32,6 +32,7 @@ namespace ZalriFen.Managers
 
         public static void SaveApplicationConfig(ApplicationConfig applicationConfig)
         {
+            SaveGame.Save<ApplicationConfig>("applicationConfig", applicationConfig);
         }
 
         public static void SaveAccount()
