@@ -5,6 +5,7 @@
 using System;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -110,8 +111,8 @@ public static class Program {
   // Sets serialized fields, public or not, as the engine's scene loader does.
   private static void Set(Component component, params object[] namesAndValues) {
     for (int i = 0; i < namesAndValues.Length; i += 2) {
-      component.GetType().GetField((string)namesAndValues[i], System.Reflection.BindingFlags.Instance |
-        System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).SetValue(component, namesAndValues[i + 1]);
+      component.GetType().GetField((string)namesAndValues[i], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+        .SetValue(component, namesAndValues[i + 1]);
     }
   }
 
@@ -140,12 +141,11 @@ public static class Program {
   private static void BuildMenu() {
     var menu = Make("Menu", null, typeof(MenuController)).GetComponent<MenuController>();
     var group = Make("Menu Group", null);
-    var sidebar = Make("Sidebar", null, typeof(Animator));
+    var sidebar = Make("Sidebar", group, typeof(Animator));
     Set(menu, "menuGroup", group,
       "menuOverlay", Make("Overlay", group, typeof(Animator)),
       "menuDismissButton", Make("Dismiss Button", group, typeof(Animator), typeof(Button)),
       "menuSidebar", sidebar);
-    sidebar.transform.SetParent(group.transform);
     foreach (var name in new[] { "Home Button", "Guide Button", "Quest Button", "Setting Button" }) {
       Make(name, sidebar, typeof(Button));
     }
