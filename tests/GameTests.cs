@@ -215,6 +215,19 @@ public class GameTests : IDisposable {
     File.Delete(moved);
     Assert.False(File.Exists(shot));
     Assert.Equal(new[] { "Tour UI" }, Shown("Tour UI"));
+
+    // A file standing where the pictures folder should be: the folder can't be made.
+    var folder = CameraBehaviourScript.GetPicturesFolderPath().TrimEnd('/');
+    Directory.Move(folder, folder + ".kept");
+    File.WriteAllText(folder, "");
+    try {
+      Do("tap Photo Button", "wait 1.1");
+      File.Delete(Directory.GetFiles(Application.persistentDataPath, "Screenshot_*.jpg").Single());
+      Assert.Equal(new[] { "Tour UI" }, Shown("Tour UI"));
+    } finally {
+      File.Delete(folder);
+      Directory.Move(folder + ".kept", folder);
+    }
   }
 
   [Fact]

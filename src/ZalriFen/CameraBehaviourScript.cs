@@ -84,15 +84,16 @@ namespace ZalriFen {
 			string file = Path.Combine(Application.persistentDataPath, fileName);
 			string path = GetPicturesFolderPath();
 
-			if(!Directory.Exists(path)) {
-				Directory.CreateDirectory(path);
-			}
-
-			string file2 = Path.Combine(path, fileName);
-
 			try {
-				// File.Move throws if the target already exists or the source is absent. The empty
-				// catch then skips the media broadcast, but the UI is still shown again below.
+				if(!Directory.Exists(path)) {
+					Directory.CreateDirectory(path);
+				}
+
+				string file2 = Path.Combine(path, fileName);
+
+				// CreateDirectory throws if the folder can't be made, File.Move if the target already
+				// exists or the source is absent. The empty catch then skips the media broadcast, but
+				// the UI is still shown again below.
 				File.Move(file, file2);
 
 				AndroidJavaClass jcPlayer = new AndroidJavaClass( "com.unity3d.player.UnityPlayer" );
@@ -101,7 +102,7 @@ namespace ZalriFen {
 				AndroidJavaClass jcUri = new AndroidJavaClass( "android.net.Uri" );
 				AndroidJavaObject joUri = jcUri.CallStatic<AndroidJavaObject>( "parse", "file://" + file2 );
 				AndroidJavaObject joIntent = new AndroidJavaObject( "android.content.Intent", new object[ 2 ] { 
-					"android.intent.action.MEDIA_MOUNTED", joUri
+					"android.intent.action.MEDIA_SCANNER_SCAN_FILE", joUri
 				} );
 				joActivity.Call( "sendBroadcast", joIntent );
 			}

@@ -108,6 +108,7 @@ namespace ZalriFen
             Messenger.RemoveListener("MENU_HIDE", OnHideMenu);
             Messenger<TourChapters>.RemoveListener("PLAY_INTRO", PlayChapter);
             Messenger.RemoveListener("STOP_INTRO", PauseChapter);
+            Messenger<UIManager.ScreenState>.RemoveListener("GOTO_SCREEN", NeedActionCustom);
         }
 
         public void ShowMenu()
@@ -126,6 +127,9 @@ namespace ZalriFen
         public void PlayChapter(TourChapters chapter)
         {
             guideAnimator.speed = 1f;
+            guide1Animator.speed = 1f;
+            guide2Animator.speed = 1f;
+            guide3Animator.speed = 1f;
             
             if (chatCanvas.activeSelf)
             {
@@ -161,6 +165,9 @@ namespace ZalriFen
             }
             
             guideAnimator.speed = 0f;
+            guide1Animator.speed = 0f;
+            guide2Animator.speed = 0f;
+            guide3Animator.speed = 0f;
             
             audioEngine.Stop();
         }
